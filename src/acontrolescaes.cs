@@ -212,8 +212,8 @@ namespace GeneXus.Programs
 					A335CAEProximoVencimiento = 1 ;
 					// Message body and subject are added in pairs, one per range, so index i in
 					// AV26mensaje matches index i in AV10asunto.
-					AV26mensaje.Add("VERIFIQUE VENCIMIENTOS DE CAES Y DE SER NECESARIO SOLICITE NUEVO CAE,  TIPO DE CFE : " + StringUtil.Str( (decimal)(A142CAETCFE), 3, 0) + StringUtil.NewLine( ), 0);
-					AV10asunto.Add("Empresa: " + StringUtil.Trim( A170EmpresaRazonSocial) + ". SE APROXIMA VENCIMIENTO DE CAE,  TIPO DE CFE : " + StringUtil.Str( (decimal)(A142CAETCFE), 3, 0), 0);
+					AV26mensaje.Add("VERIFIQUE VENCIMIENTOS DE CAES Y DE SER NECESARIO SOLICITE NUEVO CAE,  TIPO DE CFE : " + StringUtil.Str( A142CAETCFE, 3, 0) + StringUtil.NewLine( ), 0);
+					AV10asunto.Add("Empresa: " + StringUtil.Trim( A170EmpresaRazonSocial) + ". SE APROXIMA VENCIMIENTO DE CAE,  TIPO DE CFE : " + StringUtil.Str( A142CAETCFE, 3, 0), 0);
 					/* Using cursor P00CO4 */
 					pr_default.execute(2, new Object[] {A335CAEProximoVencimiento, A1EmpresaId, A141CAERucE, A142CAETCFE, A143CAESerie, A144CAEDNro});
 					pr_default.close(2);
@@ -239,7 +239,7 @@ namespace GeneXus.Programs
 						A143CAESerie = P00CO5_A143CAESerie[0] ;
 						A144CAEDNro = P00CO5_A144CAEDNro[0] ;
 						new prcdebugfile(context ).execute( AV53Pgmname, context.localUtil.DToC( A148CAEFVD, 2, "/")) ;
-						new prcdebugfile(context ).execute( AV53Pgmname, StringUtil.Str( (decimal)(A335CAEProximoVencimiento), 1, 0)) ;
+						new prcdebugfile(context ).execute( AV53Pgmname, StringUtil.Str( A335CAEProximoVencimiento, 1, 0)) ;
 						pr_default.readNext(3);
 					}
 					pr_default.close(3);
@@ -332,7 +332,7 @@ namespace GeneXus.Programs
 			AV20destinatario3 = "";
 			AV21EmpresaCorreo = "";
 			AV27mensajeConcatenado = "";
-			AV30ResumenPendienteFecha = (DateTime)(DateTime.MinValue);
+			AV30ResumenPendienteFecha = DateTime.MinValue;
 			AV33STR = "";
 			AV35varcharControl = "";
 			Gx_date = DateTime.MinValue;
@@ -593,7 +593,7 @@ namespace GeneXus.Programs
 				AV13GXLvl1 = 1 ;
 				// The cursor is TOP 1 ordered by MailMensajeId descending, so the first row is the
 				// highest id and the loop stops after it. Example: ids 1..41 give 42.
-				AV10MailMensajeId = (long)(A282MailMensajeId+1);
+				AV10MailMensajeId = A282MailMensajeId+1;
 				/* Exit For each command. Update data (if necessary), close cursors & exit. */
 				if (true) break;
 			}
