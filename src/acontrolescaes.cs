@@ -25,7 +25,6 @@ namespace GeneXus.Programs
 		private int A144CAEDNro ;
 		private long A1EmpresaId ;
 		private long A141CAERucE ;
-		private long GXt_int1 ;
 		private string scmdbuf ;
 		private string AV33STR ;
 		private string AV53Pgmname ;
@@ -257,12 +256,10 @@ namespace GeneXus.Programs
 					{
 						AV9MailMensaje = new SdtMailMensaje(context);
 						AV9MailMensaje.gxTpr_Empresaid = A1EmpresaId;
-						GXt_int1 = 0;
 						// Numbers are per company: the next id is the highest existing
 						// MailMensajeId plus one. The id is read without a lock, so two runs for
 						// the same company at once could compute the same id.
-						new prcgetnextmailmensajeid(context ).execute(  A1EmpresaId, out  GXt_int1) ;
-						AV9MailMensaje.gxTpr_Mailmensajeid = GXt_int1;
+						AV9MailMensaje.gxTpr_Mailmensajeid = new prcgetnextmailmensajeid(context ).executeUdp(  A1EmpresaId) ;
 						AV9MailMensaje.gxTpr_Mailmensajefrom = AV21EmpresaCorreo;
 						AV9MailMensaje.gxTpr_Mailmensajeto = AV18destinatario;
 						// MinValue send and receive times, direction "S" and processed 0 leave the
