@@ -13,14 +13,14 @@ using Xunit;
 // The tests share the static configuration file name and the debug file.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class acontrolescaesTests
 {
 	private readonly string database = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
 	private readonly string config;
 
 	// Two companies with ranges due soon, far off, already warned and with no numbers left, and a
 	// third with none to warn; company 2 already has mail 7.
-	public JobTests()
+	public acontrolescaesTests()
 	{
 		config = database + ".config";
 		File.WriteAllText(config, "Default=" + database + "\nCouldAPP=" + database + "\n");
